@@ -70,9 +70,12 @@ public class GameTests
     {
         var player = Play();
         var camera = Find("Main Camera");
+        var log = new StringWriter();
+        System.Console.SetError(log);
         Object.Destroy(player);
         Steps(100);
         Assert.True(camera);
+        Assert.Single(log.ToString().Split('\n'), line => line == "reload");
         Engine.Step();
         Assert.False(camera);
         Assert.True(Find("Player"));
