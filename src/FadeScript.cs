@@ -7,7 +7,7 @@ public class FadeScript : MonoBehaviour
     public SpriteRenderer myRenderer;
     private List<Vector2> arrayTex;
     public Texture2D myTexture;
-    private bool goiaba;
+    private bool waitFade;
     private int rHeight;
     private int rWidth;
     private List<int> lines;
@@ -76,21 +76,20 @@ public class FadeScript : MonoBehaviour
         {
             fadeEnd = true;
         }
-        // goiaba blocks further steps until KeepFading clears it, which limits fading to one pixel
+        // waitFade blocks further steps until KeepFading clears it, which limits fading to one pixel
         // per 0.02 seconds however often this is called.
-        if (!goiaba)
+        if (!waitFade)
         {
             if(fadeEnd == false)
             {
                 if (arrayTex.Count > 0)
                 {
                     int checkY = 0;
-                    bool saloverde = false;
                     int newY = 0;
-                    bool goochao = false;
+                    bool done = false;
                     // Walks column by column from where indexItems left off to find the next
                     // unfaded pixel; indexItems doubles as the saved cursor between calls.
-                    while (!goochao)
+                    while (!done)
                     {
                         if (checkY > rWidth-1)
                         {
@@ -100,12 +99,12 @@ public class FadeScript : MonoBehaviour
                         // Past the last column the cursor wraps to 0 and newY stays 0.
                         if (indexItems > rHeight - 1)
                         {
-                            goochao = true;
+                            done = true;
                             indexItems = 0;
                         }
                         else if (filledItems[checkY, indexItems] == 0)
                         {
-                            goochao = true;
+                            done = true;
                             if (checkY == 0)
                             {
                                 newY = indexItems;
@@ -133,7 +132,7 @@ public class FadeScript : MonoBehaviour
                         filledItems[checkY, newY] = -1;
                         myTexture.Apply();
                         StartCoroutine(KeepFading(.02f));
-                        goiaba = true;
+                        waitFade = true;
                     }
 
                 }
@@ -142,12 +141,12 @@ public class FadeScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Releases the goiaba step lock after the delay.
+    /// Releases the waitFade step lock after the delay.
     /// </summary>
     private IEnumerator KeepFading(float seconds)
     {
         yield return new WaitForSeconds(seconds);
-        goiaba = false;
+        waitFade = false;
     }
 
     private bool AllFilled()
