@@ -84,16 +84,16 @@ public class FadeScript : MonoBehaviour
             {
                 if (arrayTex.Count > 0)
                 {
-                    int checkY = 0;
+                    int checkX = 0;
                     int newY = 0;
                     bool done = false;
                     // Walks column by column from where indexItems left off to find the next
                     // unfaded pixel; indexItems doubles as the saved cursor between calls.
                     while (!done)
                     {
-                        if (checkY > rWidth-1)
+                        if (checkX > rWidth-1)
                         {
-                            checkY = 0;
+                            checkX = 0;
                             indexItems++;
                         }
                         // Past the last column the cursor wraps to 0 and newY stays 0.
@@ -102,10 +102,10 @@ public class FadeScript : MonoBehaviour
                             done = true;
                             indexItems = 0;
                         }
-                        else if (filledItems[checkY, indexItems] == 0)
+                        else if (filledItems[checkX, indexItems] == 0)
                         {
                             done = true;
-                            if (checkY == 0)
+                            if (checkX == 0)
                             {
                                 newY = indexItems;
                                 indexItems = 0;
@@ -118,18 +118,18 @@ public class FadeScript : MonoBehaviour
                         }
                         else
                         {
-                            checkY++;
-                            if (checkY >= rWidth)
+                            checkX++;
+                            if (checkX >= rWidth)
                             {
                                 indexItems++;
-                                checkY = 0;
+                                checkX = 0;
                             }
                         }
                     }
-                    if ((checkY * rWidth) < rHeight * rWidth)
+                    if ((checkX * rWidth) < rHeight * rWidth)
                     {
-                        myTexture.SetPixel(checkY, newY, new Color(0, 255, 0, 0));
-                        filledItems[checkY, newY] = -1;
+                        myTexture.SetPixel(checkX, newY, new Color(0, 255, 0, 0));
+                        filledItems[checkX, newY] = -1;
                         myTexture.Apply();
                         StartCoroutine(KeepFading(.02f));
                         waitFade = true;
