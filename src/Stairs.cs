@@ -7,7 +7,7 @@ public class Stairs : MonoBehaviour
     public Transform destino;
     public GameObject camera;
     public string direction;
-    GameObject gobject;
+    GameObject player;
     bool waitTeleport;
     // Start is called before the first frame update
     void Start()
@@ -25,7 +25,7 @@ public class Stairs : MonoBehaviour
     {
         if(collision.tag == "Player")
         {
-            gobject = collision.gameObject;
+            player = collision.gameObject;
             // The axis name is "Vertical" plus the player's id from charControl; pushing down to
             // -0.5 or lower uses the stairs.
             if (waitTeleport == false && Input.GetAxis("Vertical"+collision.GetComponent<charControl>().player) <= -0.5)
@@ -43,7 +43,7 @@ public class Stairs : MonoBehaviour
     {
         yield return new WaitForSeconds(.6f);
         // Puts the player 0.25 units below the destination point.
-        gobject.transform.position = new Vector2(destino.position.x, destino.position.y - 0.25f);
+        player.transform.position = new Vector2(destino.position.x, destino.position.y - 0.25f);
         if(camera != null)
         {
             if (direction == "Up")
